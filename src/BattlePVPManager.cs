@@ -60,6 +60,24 @@ public class BattlePVPManager : Utils.Singleton<BattlePVPManager>
     }
 
     /// <summary>
+    /// Takes an entry from the "moveTargetData" pool, starts it under a new id and returns the id.
+    /// </summary>
+    public int StartMove(GameObject go, Vector3 endPos, float speed, float useTime, MoveComplete onFinish, int iParam)
+    {
+        MoveTargetData data = (MoveTargetData)PoolsMgr.getInstance().GetOne("moveTargetData");
+        data.tfPlayer = go.transform;
+        data.endPos = endPos;
+        data.speed = speed;
+        data.useTime = useTime;
+        data.onFinish = onFinish;
+        data.iParam = iParam;
+        data.bStartMove = true;
+        int newId = NewID();
+        workerDic.Add(newId, data);
+        return newId;
+    }
+
+    /// <summary>
     /// Paused entries skip the countdown in Update, so their remaining time is kept.
     /// </summary>
     public void PauseMove(int id , bool bPause)

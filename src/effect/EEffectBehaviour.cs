@@ -1,6 +1,5 @@
 using SLua;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 namespace effect
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SLua;
-using sgf.rx.auth;
 
 namespace player
 {

@@ -1,5 +1,3 @@
-using QuickSDKHelper;
-using QuickTools;
 using UnityEngine;
 using UnityEngine.UI;
 
