@@ -128,11 +128,16 @@ return wrap, newtype, closetype, global";
         /// <summary>Pushes f wrapped so that its success flag becomes a Lua error or is dropped.</summary>
         static void pushWrapped(Lua lua, LuaCSFunction f)
         {
+            helper(lua, "wrap");
+            pushFunction(lua, f);
+            lua.Call(1, 1);
+        }
+
+        static void pushFunction(Lua lua, LuaCSFunction f)
+        {
             LuaFunction cf = new LuaFunction(f);
             lock (keepAlive) keepAlive.Add(cf);
-            helper(lua, "wrap");
             lua.PushCFunction(cf);
-            lua.Call(1, 1);
         }
 
         /// <summary>Pushes the class table under its global name, then its static and instance property tables.</summary>
@@ -176,7 +181,7 @@ return wrap, newtype, closetype, global";
             Lua lua = Lua.FromIntPtr(l);
             helper(lua, "closetype");
             lua.Insert(-4);
-            if (con == null) lua.PushNil(); else pushWrapped(lua, con);
+            if (con == null) lua.PushNil(); else pushFunction(lua, con);
             newMetatable(lua);
             lua.PushCopy(-1);
             lua.SetField((int)LuaRegistry.Index, "slua.mt." + self.FullName);
