@@ -76,12 +76,7 @@ public class LuaTests : IDisposable
         GameObject go = new GameObject("box");
         state["trigger"] = go.AddComponent<baseTrigger2D>();
         state.doString("trigger.OnEnterCallBack = function(g) error('boom') end");
-        StringWriter log = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(log);
-        go.SendMessage("OnTriggerEnter2D", go.AddComponent<CircleCollider2D>());
-        Console.SetError(old);
-        Assert.Contains("boom", log.ToString());
+        Assert.Contains("boom", EngineTests.Capture(() => go.SendMessage("OnTriggerEnter2D", go.AddComponent<CircleCollider2D>())));
         Assert.Equal(2.0, state.doString("return 1 + 1"));
     }
 
