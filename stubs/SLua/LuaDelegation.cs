@@ -61,6 +61,13 @@ namespace SLua
             return op;
         }
 
+        /// <summary>Forgets the delegates of a closed state, whose function addresses may come again.</summary>
+        internal static void drop(IntPtr main)
+        {
+            lock (made)
+                foreach (var key in made.Keys.Where(k => k.Item1 == main).ToList()) made.Remove(key);
+        }
+
         static T make<T>(Lua main, int fn) where T : Delegate
         {
             ParameterExpression[] ps = typeof(T).GetMethod("Invoke").GetParameters()

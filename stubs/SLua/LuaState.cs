@@ -78,6 +78,7 @@ namespace SLua
         public void Dispose()
         {
             if (main == this) main = null;
+            LuaDelegation.drop(lua.Handle);
             lua.Close();
         }
     }
