@@ -20,9 +20,9 @@ public class Outline8 : Shadow{
 
 		// One original copy plus eight shadow copies; reserving room up front avoids regrowing the
 		// pooled list.
-		var neededCpacity = verts.Count * 9;
-		if (verts.Capacity < neededCpacity)
-			verts.Capacity = neededCpacity;
+		var neededCapacity = verts.Count * 9;
+		if (verts.Capacity < neededCapacity)
+			verts.Capacity = neededCapacity;
 
 		// Each pass turns the block [start, end) into shadows and appends an unshifted copy. The
 		// originals move to the end, so the text is drawn last, over all eight shadows.

@@ -89,7 +89,7 @@ public class HeroBattleData
 	public float attack;
 	public float life;
 	public float crit;
-	public float cirtParam;
+	public float critParam;
 	public float atkCD;
 	public bool bDead;
 	public int heroType;

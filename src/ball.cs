@@ -23,7 +23,7 @@ public class ball : MonoBehaviour {
     public delegate void OnCollisionExit(GameObject go);
     public delegate void OnCollisionStay(GameObject go);
 
-    private bool bForbidTirgger;
+    private bool bForbidTrigger;
 
     private CircleCollider2D circleCld;
 
@@ -69,14 +69,14 @@ public class ball : MonoBehaviour {
 
     public void SetForbidTrigger( bool bSwitch )
     {
-        bForbidTirgger = bSwitch;
+        bForbidTrigger = bSwitch;
     }
 
     void OnTriggerEnter2D(Collider2D coll)
     {
         // While switched off, enter, stay and exit are all dropped, so an exit in that window is
         // never reported.
-        if (bForbidTirgger) return;
+        if (bForbidTrigger) return;
         
         if (OnEnterCallBack != null)
         {
@@ -86,7 +86,7 @@ public class ball : MonoBehaviour {
 
     void OnTriggerStay2D(Collider2D coll)
     {
-        if (bForbidTirgger) return;
+        if (bForbidTrigger) return;
         if (OnStayCallBack != null)
         {
             OnStayCallBack(coll.gameObject);
@@ -95,7 +95,7 @@ public class ball : MonoBehaviour {
 
     void OnTriggerExit2D(Collider2D coll)
     {
-        if (bForbidTirgger) return;
+        if (bForbidTrigger) return;
         if (OnExitCallBack != null)
         {
             OnExitCallBack(coll.gameObject);
