@@ -149,9 +149,9 @@ public class Battle2DMove {
             }
         }else {
             if (dis.x < 0) {
-                transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dis.y / dis.x) * 180 / 3.1415927f + 180);
+                transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dis.y / dis.x) * 180 / Mathf.PI + 180);
             }else {
-                transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dis.y / dis.x) * 180 / 3.1415927f);
+                transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dis.y / dis.x) * 180 / Mathf.PI);
             }
         }
 
@@ -262,10 +262,10 @@ public class Battle2DMove {
             }else{
                 if (dirPos.x < 0)
                 {
-                    transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dirPos.y / dirPos.x) * 180 / 3.1415927f + 180);
+                    transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dirPos.y / dirPos.x) * 180 / Mathf.PI + 180);
                 }
                 else {
-                    transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dirPos.y / dirPos.x) * 180 / 3.1415927f);
+                    transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dirPos.y / dirPos.x) * 180 / Mathf.PI);
                 }
             }
 
@@ -301,10 +301,10 @@ public class Battle2DMove {
             else {
                 if (dirPos.x < 0)
                 {
-                    transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dirPos.y / dirPos.x) * 180 / 3.1415927f + 180);
+                    transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dirPos.y / dirPos.x) * 180 / Mathf.PI + 180);
                 }
                 else {
-                    transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dirPos.y / dirPos.x) * 180 / 3.1415927f);
+                    transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan(dirPos.y / dirPos.x) * 180 / Mathf.PI);
                 }
             }
             transform.position = tempPos;

@@ -101,9 +101,9 @@ public class UnityEngineTools
     public static float GetAngle(Vector3 pos1, Vector3 pos2)
     {
         Vector3 vector = (pos2 - pos1).normalized;
-        // The constant converts radians to degrees, so the result runs from -180 to 180 with 0
-        // along +x; equal points give a zero vector and return 0.
-        return Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+        // Converted to degrees, the result runs from -180 to 180 with 0 along +x; equal points give
+        // a zero vector and return 0.
+        return Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
     }
 
     public static float GetAngleByDirection(Vector3 self, Vector3 target, Vector3 dir)
