@@ -31,7 +31,6 @@ public class Battle2DMoveManager : MonoBehaviour {
 
     public void DelMoveObj(Battle2DMove move) {
         moveList.Remove(move);
-        move = null;
     }
 
     /// <summary>

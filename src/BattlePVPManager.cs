@@ -12,8 +12,7 @@ public class BattlePVPManager : Utils.Singleton<BattlePVPManager>
 {
     private PoolsCellBase NewMoveTargetData()
     {
-        MoveTargetData rCell = new MoveTargetData();
-        return rCell;
+        return new MoveTargetData();
     }
 
     private Dictionary<int, MoveTargetData>.Enumerator enumerator;

@@ -119,7 +119,6 @@ public class UnityEngineTools
         }
         else
         {
-            num = num;
             return num;
         }
     }
@@ -252,7 +251,6 @@ public class UnityEngineTools
     {
         // The offset from center is rotated by angle degrees about axis, then moved back.
         Vector3 point = Quaternion.AngleAxis(angle, axis) * (position - center);
-        Vector3 resultVec3 = center + point;
-        return resultVec3;
+        return center + point;
     }
 }
