@@ -1,4 +1,4 @@
-// Jobs 1 to 6: hex map, flight, skill hit, battle presses, PVP moves and the ball.
+// Hex map, flight, skill hit, battle presses, PVP moves and the ball.
 using System.Collections.Generic;
 using SLua;
 using UnityEngine;

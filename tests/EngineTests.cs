@@ -1,4 +1,4 @@
-// Jobs 10 to 15: geometry, engine helpers, text width, iOS lost orders, Outline8 and ModifiedShadow.
+// Geometry, engine helpers, text width, iOS lost orders, Outline8 and ModifiedShadow.
 using System;
 using System.Collections.Generic;
 using System.IO;

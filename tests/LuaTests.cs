@@ -1,4 +1,4 @@
-// Jobs 7, 8 and 9 from Lua through the bindings, and the binding error paths.
+// Trigger callbacks, RenderMode and the share poster from Lua through the bindings, and the binding error paths.
 using System;
 using System.Collections;
 using System.IO;
