@@ -102,7 +102,7 @@ public class Battle2DMove {
             {
                 //计算辅助点
                 if (bAutoSetPoint) {
-                    point1 = new Vector3((startPos.x + destination.x) / 2 - startPos.x, Mathf.Max(startPos.y, destination.y) - startPos.y, startPos.z);
+                    point1 = new Vector3((startPos.x + destination.x) / 2, Mathf.Max(startPos.y, destination.y), startPos.z);
                 }
 
                 path = new PathBezier(transform.position, point1, point2, destination);

@@ -21,12 +21,10 @@ public class Battle2DMoveManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Removal from moveList happens at once; the queued entry is removed again after the update
-    /// loop.
+    /// Removal from moveList waits until after the update loop, so no move is skipped that frame.
     /// </summary>
     public void DelayDelMoveObj(Battle2DMove move) {
         delList.Add(move);
-        moveList.Remove(move);
     }
 
     public void DelMoveObj(Battle2DMove move) {

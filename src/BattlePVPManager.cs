@@ -120,8 +120,8 @@ public class BattlePVPManager : Utils.Singleton<BattlePVPManager>
         enumerator = workerDic.GetEnumerator();
 
         _listData.Clear();
-        // Removals are collected in _listData and applied after the loop, because changing the
-        // dictionary would break the enumeration.
+        // Removals and finish callbacks are collected in _listData and run after the loop, because
+        // changing the dictionary would break the enumeration.
         for (int i=0; i < workerDic.Count; i++)
         {
             if( enumerator.MoveNext() )
@@ -139,22 +139,16 @@ public class BattlePVPManager : Utils.Singleton<BattlePVPManager>
                     else if ( tmpData.useTime < 0 )
                     {
                         _listData.Add(enumerator.Current.Key);
-                        // Arrival depends on time, not distance. Steps are not clamped, so the
-                        // snap puts the object exactly at endPos.
+                        // Arrival depends on time, not distance: the snap puts the object exactly
+                        // at endPos.
                         tmpData.tfPlayer.localPosition = tmpData.endPos;
                         tmpData.bStartMove = false;
-                        if (tmpData.onFinish != null)
-                        {
-                            tmpData.onFinish(tmpData.tfPlayer.gameObject, tmpData.iParam);
-                        }
-                        // Cleared so Find no longer matches this entry.
-                        tmpData.tfPlayer = null;
                     }
                     else
                     {
-                        // Constant speed along the current direction. Speed 2 at 0.02 s moves 0.04
-                        // per frame.
-                        tmpData.tfPlayer.localPosition += (tmpData.endPos - tmpData.tfPlayer.localPosition).normalized * (tmpData.speed * deltaTime);
+                        // Constant speed toward endPos, stopping there. Speed 2 at 0.02 s moves
+                        // 0.04 per frame.
+                        tmpData.tfPlayer.localPosition = Vector3.MoveTowards(tmpData.tfPlayer.localPosition, tmpData.endPos, tmpData.speed * deltaTime);
                     }
             
                 }
@@ -166,9 +160,21 @@ public class BattlePVPManager : Utils.Singleton<BattlePVPManager>
         {
             for (int i = 0; i < _listData.Count; i++)
             {
-                PoolsMgr.getInstance().RecycleOne(workerDic[_listData[i]]);
-
+                // An earlier finish callback may have stopped this entry already.
+                if (!workerDic.TryGetValue(_listData[i], out tmpData))
+                {
+                    continue;
+                }
                 workerDic.Remove(_listData[i]);
+                // Out of workerDic first, so the callback may start or stop moves, this one too.
+                if (tmpData.tfPlayer != null && tmpData.onFinish != null)
+                {
+                    tmpData.onFinish(tmpData.tfPlayer.gameObject, tmpData.iParam);
+                }
+                // Cleared so Find no longer matches this entry.
+                tmpData.tfPlayer = null;
+
+                PoolsMgr.getInstance().RecycleOne(tmpData);
             }
         }
     }

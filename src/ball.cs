@@ -32,9 +32,12 @@ public class ball : MonoBehaviour {
     public OnCollisionExit OnExitCallBack;
     // Use this for initialization
     void Start () {
-        // Start resets direction and speed, so SetVelocity must come after Start to take effect.
-        moveDir = Vector2.up;
-        speed = 0;
+        // Direction and speed are reset only while still, so a SetVelocity before Start holds.
+        if (bForbidMove)
+        {
+            moveDir = Vector2.up;
+            speed = 0;
+        }
         rb2D = this.gameObject.GetComponent<Rigidbody2D>();
         if (rb2D == null)
         {

@@ -83,7 +83,16 @@ public class BattleTests
 
         mgr.DelayDelMoveObj(straight);
         mgr.DelMoveObj(bezier);
+        Frames(1, 0.25f);
         Assert.Equal(new List<Battle2DMove> { forward }, mgr.moveList);
+
+        // The auto control point lies between the ends wherever the move starts.
+        Battle2DMove away = NewMove(mgr, Battle2DMove.MoveType.Bezier, new Vector3(14, 0, 0), 1);
+        away.transform.position = new Vector3(10, 0, 0);
+        away.point2 = away.destination;
+        away.DoMove();
+        Frames(2, 0.25f);
+        Assert.Equal(12.75f, away.transform.position.x, 4);
     }
 
     [Fact]
@@ -185,6 +194,21 @@ public class BattleTests
         Frames(5, 0.25f);
         Assert.Equal(new Vector3(10, 0, 0), go.transform.localPosition);
         Assert.Equal(new List<int> { 7 }, finished);
+
+        // A finish callback may stop another move and chain the next one on its own object.
+        GameObject other = new GameObject("other");
+        pvp.StartMove(go, Vector3.zero, 20, 0.25f, (g, i) =>
+        {
+            finished.Add(i);
+            pvp.StopMove(other);
+            pvp.StopMove(g);
+            pvp.StartMove(g, new Vector3(10, 0, 0), 20, 0.25f, (g2, i2) => finished.Add(i2), 9);
+        }, 8);
+        pvp.StartMove(other, new Vector3(10, 0, 0), 2, 5, null, 0);
+        Frames(6, 0.25f);
+        Assert.Equal(new List<int> { 7, 8, 9 }, finished);
+        Assert.Equal(new Vector3(10, 0, 0), go.transform.localPosition);
+        Assert.Equal(1f, other.transform.localPosition.x, 4);
     }
 
     [Fact]
@@ -227,6 +251,11 @@ public class BattleTests
         b.StopMove();
         Frames(2, 0.02f);
         Assert.Equal(0.24f, go.transform.position.y, 4);
+        // A velocity set before the first frame survives Start.
+        GameObject early = new GameObject("early");
+        early.AddComponent<ball>().SetVelocity(new Vector2(0, 2), 3);
+        Frames(2, 0.02f);
+        Assert.Equal(0.24f, early.transform.position.y, 4);
 
         Collider2D other = new GameObject("wall").AddComponent<CircleCollider2D>();
         go.SendMessage("OnTriggerEnter2D", other);
